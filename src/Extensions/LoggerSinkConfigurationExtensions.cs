@@ -1,0 +1,17 @@
+using System;
+using Serilog;
+using Serilog.Configuration;
+
+namespace Plugin.Extensions
+{
+    public static class LoggerSinkConfigurationExtensions
+    {
+        /// <summary>
+        /// A null format provider means messages render with the current culture.
+        /// </summary>
+        public static LoggerConfiguration IikoSink(this LoggerSinkConfiguration loggerConfiguration, IFormatProvider formatProvider = null)
+        {
+            return loggerConfiguration.Sink(new LogEventSinks.IikoSink(formatProvider));
+        }
+    }
+}
