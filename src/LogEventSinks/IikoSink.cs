@@ -20,10 +20,10 @@ namespace Plugin.LogEventSinks
         {
             var message = logEvent.RenderMessage(_formatProvider);
 
-            // Only Error and Information keep their level; Verbose, Debug, Warning and Fatal all
+            // Error and Fatal become Error, Information stays Info; Verbose, Debug and Warning
             // become Warn.
-            if      (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)     Resto.Front.Api.PluginContext.Log.Error(message, logEvent.Exception);
-            else if (logEvent.Level == LogEventLevel.Error)                                   Resto.Front.Api.PluginContext.Log.Error(message);
+            if      (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)     Resto.Front.Api.PluginContext.Log.Error(message, logEvent.Exception);
+            else if (logEvent.Level >= LogEventLevel.Error)                                   Resto.Front.Api.PluginContext.Log.Error(message);
             else if (logEvent.Level == LogEventLevel.Information)                             Resto.Front.Api.PluginContext.Log.Info(message);
             else                                                                              Resto.Front.Api.PluginContext.Log.Warn(message);
         }
