@@ -1,6 +1,5 @@
 // Stand-in for Sentry.Serilog, which no registry here serves: a Serilog sink that hands on to the Sentry SDK.
 using System;
-using Sentry;
 using Sentry.Serilog;
 using Serilog.Configuration;
 using Serilog.Core;
