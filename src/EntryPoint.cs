@@ -11,7 +11,6 @@ using Resto.Front.Api.Attributes;
 using Resto.Front.Api.Attributes.JetBrains;
 using Serilog;
 using ILogger = Serilog.ILogger;
-using Plugin_Plugin = SailPlayPlugin.Plugin;
 
 namespace Plugin
 {
@@ -32,7 +31,7 @@ namespace Plugin
                 // messages reach every sink.
                 InitializeComponents();
                 ViewSession.Initialize();
-                Plugin_Plugin.Run(subscriptions, Consts.ProjectName, Consts.ReleaseType, Consts.ReleaseVersion);
+                SailPlayPlugin.Plugin.Run(subscriptions, Consts.ProjectName, Consts.ReleaseType, Consts.ReleaseVersion);
             }
             catch (Exception e)
             {
@@ -99,7 +98,7 @@ namespace Plugin
             {
                 // Each shutdown step has its own try so one failure does not skip the rest; COM
                 // errors from an already released host object are ignored.
-                Plugin_Plugin.Stop();
+                SailPlayPlugin.Plugin.Stop();
             }
             catch (InvalidComObjectException) {} 
             catch (Exception e)
