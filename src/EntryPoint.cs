@@ -49,7 +49,7 @@ namespace Plugin
         
         private static void InitializeLogger()
         {
-            var log = new LoggerConfiguration()
+            var configuration = new LoggerConfiguration()
                 .Enrich.WithProperty("ProjectName",    Consts.ProjectName)
                 .Enrich.WithProperty("SourceName",     Consts.SourceName)
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
@@ -79,7 +79,7 @@ namespace Plugin
             
             // Replaces the global logger; everything logged through Log before this line goes to
             // the previous logger.
-            Log.Logger = log.CreateLogger();
+            Log.Logger = configuration.CreateLogger();
         }
         
         private static void AddIikoTags(Sentry.Serilog.SentrySerilogOptions item)
